@@ -1,18 +1,5 @@
 using zalrerix.editor;
 
-namespace zalrerix
-{
-    /// <summary>
-    /// The order fixes each value's int, which update_key_line stores in KeyDisplay.KeyType.
-    /// </summary>
-    public enum EKeyType
-    {
-        UNCHANGED,    // 変更無し
-        GRAPH_KEY,    // 通常キー
-        CONTROL_KEY,  // コントロールキー
-    };
-}
-
 namespace zalrerix.editor
 {
     /// <summary>

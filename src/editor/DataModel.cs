@@ -1,20 +1,36 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+
 namespace zalrerix.editor {
-    public enum EModelUpdateMessage {
-        REMOVE_KEY,
-        UPDATE_KEY,
-        LOAD_FILE
+    /// <summary>
+    /// Document side of the observer pattern: every subscribed observer gets each notice.
+    /// </summary>
+    public class DocumentObservable<T> {
+        List<IObserver<T>> observers = new List<IObserver<T>>();
+
+        public void Subscribe(IObserver<T> observer) {
+            this.observers.Add(observer);
+        }
+
+        protected void notifyObservers(T value) {
+            foreach (var observer in this.observers) {
+                observer.OnNext(value);
+            }
+        }
     }
 
 
     /// <summary>
-    /// Change notice sent to observers; Location reads through Key, so Key must be set even for
-    /// REMOVE_KEY.
+    /// Base of the view models: raises PropertyChanged so that WPF bindings refresh.
     /// </summary>
-    public class ModelUpdate {
-        public EModelUpdateMessage Msg;
-        public KeyDefinition Key;
-        public string Location {
-            get { return this.Key.Location; }
+    public class ViewModelBase : INotifyPropertyChanged {
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        protected void OnPropertyChanged(string name) {
+            var p = this.PropertyChanged;
+            if (p != null)
+                p(this, new PropertyChangedEventArgs(name));
         }
     }
 }

@@ -7,9 +7,6 @@ using System.Windows.Input;
 
 
 namespace zalrerix.editor {
-    public delegate
-    void KeyPropApplyHandler(object sender, RoutedEventArgs e);
-
     /// <summary>
     /// KeyPropDialog.xaml の相互作用ロジック
     /// </summary>
