@@ -42,12 +42,14 @@ namespace zalrerix
         public ushort Control { get; set; }
 
         /// <summary>
-        /// Shallow copy: the Chars array is shared with the source, so changing an element through
-        /// the clone changes the original too.
+        /// The Chars array is copied too, so changing an element through the clone leaves the
+        /// original as it was.
         /// </summary>
         public KeyDefinition Clone()
         {
-            return (KeyDefinition)MemberwiseClone();
+            KeyDefinition k = (KeyDefinition)MemberwiseClone();
+            k.Chars = (string[])Chars?.Clone();
+            return k;
         }
     }
 

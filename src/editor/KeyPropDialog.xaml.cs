@@ -84,6 +84,7 @@ namespace zalrerix.editor {
         }
 
         private void none_Checked(object sender, RoutedEventArgs e) {
+            this.set_key_type(EKeyType.UNCHANGED);
             // Checked can fire during InitializeComponent before later controls are created; the
             // null check skips that pass.
             if (this.single_char != null) {
@@ -96,6 +97,7 @@ namespace zalrerix.editor {
         }
 
         private void graph_Checked(object sender, RoutedEventArgs e) {
+            this.set_key_type(EKeyType.GRAPH_KEY);
             if (this.single_char != null) {
                 this.single_char.IsEnabled   = true;
                 this.left_char.IsEnabled     = true;
@@ -106,6 +108,7 @@ namespace zalrerix.editor {
         }
 
         private void ctrl_Checked(object sender, RoutedEventArgs e) {
+            this.set_key_type(EKeyType.CONTROL_KEY);
             if (this.single_char != null) {
                 this.single_char.IsEnabled  = false;
                 this.left_char.IsEnabled    = false;
@@ -116,10 +119,21 @@ namespace zalrerix.editor {
         }
 
 
+        private void set_key_type(EKeyType type) {
+            // The checked radio is the key's type; with no key selected there is nothing to set.
+            var data = this.DataContext as KeyDisplay;
+            if (data != null)
+                data.KeyType = (int)type;
+            return;
+        }
+
+
         public
         void Select(CLayout layout, KeyDefinition data) {
             if (data != null) {
                 this.DataContext = new KeyDisplay(layout, data);
+                // Checking the radio of the key's type also enables the fields that go with it.
+                (new RadioButton[] { this.none, this.graph, this.ctrl })[(int)data.Type].IsChecked = true;
                 // The combo is preselected only for control keys with a nonzero code; 0 means none
                 // chosen.
                 if (data.Type == EKeyType.CONTROL_KEY
