@@ -62,9 +62,15 @@ namespace zalrerix.editor {
             this.Owner = owner;
             this.DataContext = model;
             this.InitializeComponent();
+            // Layout is 0 for JP106 and 1 for US101; any other value checks neither radio.
+            this.jp106.IsChecked = (model.Layout == 0);
+            this.us101.IsChecked = (model.Layout == 1);
             return;
         }
         private void okButton_Click(object sender, RoutedEventArgs e) {
+            var model = (FilePropertyDialogViewModel)this.DataContext;
+            if (this.jp106.IsChecked == true) model.Layout = 0;
+            if (this.us101.IsChecked == true) model.Layout = 1;
             // Setting DialogResult true makes ShowDialog return true, which callers read as
             // acceptance.
             this.DialogResult = true;
