@@ -210,8 +210,11 @@ namespace zalrerix.editor {
                     throw new ArgumentOutOfRangeException("value = " + value);
                 this.m_key.Type = (EKeyType)value;
                 this.OnPropertyChanged("KeyType");
-                // KeyTypeName derives from the type, so it is notified too.
+                // KeyTypeName and the characters derive from the type, so they are notified too.
                 this.OnPropertyChanged("KeyTypeName");
+                this.OnPropertyChanged("UnshiftedChar");
+                this.OnPropertyChanged("LeftChar");
+                this.OnPropertyChanged("RightChar");
             }
         }
 
