@@ -97,7 +97,7 @@ namespace zalrerix
             left_blist.Add(new HwKeyPos { Code = "Tab", Vk = (ushort)System.Windows.Forms.Keys.Tab, Pos = "D00", X = 0, Y = adjust_y, Width = key_size * 4 + 4 });
 
             // adjust_x is 16 here, so D01 sits at 48, indenting this row past Tab.
-            left_blist.Add(new HwKeyPos { Code = "ｱ", Vk = (ushort)System.Windows.Forms.Keys.Q, Pos = "D01", X = adjust_x + 32, Y = adjust_y});
+            left_blist.Add(new HwKeyPos { Code = "Q", Vk = (ushort)System.Windows.Forms.Keys.Q, Pos = "D01", X = adjust_x + 32, Y = adjust_y});
             left_blist.Add(new HwKeyPos { Code = "W", Vk = (ushort)System.Windows.Forms.Keys.W, Pos = "D02", X = adjust_x + 64, Y = adjust_y});
             left_blist.Add(new HwKeyPos { Code = "E", Vk = (ushort)System.Windows.Forms.Keys.E, Pos = "D03", X = adjust_x + 96, Y = adjust_y});
             left_blist.Add(new HwKeyPos { Code = "R", Vk = (ushort)System.Windows.Forms.Keys.R, Pos = "D04", X = adjust_x + 128, Y = adjust_y});

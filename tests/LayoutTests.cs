@@ -19,6 +19,15 @@ namespace zalrerix.Tests
         }
 
         [Fact]
+        public void EachLetterKeyIsLabelledWithItsLetter()
+        {
+            HwKeyPos.CreateHwKeyboard(out List<HwKeyPos> left, out List<HwKeyPos> right);
+
+            foreach (var k in left.Concat(right).Where(k => k.Vk >= 'A' && k.Vk <= 'Z'))
+                Assert.Equal(((char)k.Vk).ToString(), k.Code);
+        }
+
+        [Fact]
         public void ADetectedScancodeGivesItsLocation()
         {
             CLayout layout = new KmfDocument().Layout;
