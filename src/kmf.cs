@@ -196,7 +196,7 @@ namespace zalrerix
         /// </summary>
         public bool Save(string path_name)
         {
-            System.IO.StreamWriter writer = new System.IO.StreamWriter(path_name, false, Encoding.UTF8);
+            using System.IO.StreamWriter writer = new System.IO.StreamWriter(path_name, false, Encoding.UTF8);
             writer.WriteLine("<?xml version=\"1.0\" encoding=\"UTF-8\"?>\n<keyboard locale=\"ja\">");
             writer.WriteLine("  " + "<settings useSeparateShift=\"" + (UseSeparateShift? "true" : "false") + "\" />");
             writer.WriteLine("  " + "<settings layout=\"" + LayoutName + "\" />");
@@ -227,8 +227,7 @@ namespace zalrerix
             }
 
             writer.WriteLine("</keyboard>");
-            // Not in a finally block, so an exception while writing leaves the file open until
-            // collected.
+            // The using declaration also closes the file when an exception stops the write.
             writer.Close();
 
             return true;

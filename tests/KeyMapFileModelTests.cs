@@ -125,5 +125,22 @@ namespace zalrerix.Tests
         {
             Assert.Throws<KeyNotFoundException>(() => load_text("  <keyMap><map iso=\"A03\" control=\"NOSUCHKEY\" /></keyMap>\n  <keyMap modifiers=\"shift\" />\n"));
         }
+
+        [Fact]
+        public void AFailedSaveLetsGoOfTheFile()
+        {
+            var model = new KeyMapFileModel { FileDescription = "", LayoutName = "JP106" };
+            model.Replace(new KeyDefinition { Location = "A03", Type = EKeyType.CONTROL_KEY, Control = 0 });
+            string path = Path.GetTempFileName();
+            try
+            {
+                Assert.Throws<KeyNotFoundException>(() => model.Save(path));
+                using (new FileStream(path, FileMode.Open, FileAccess.ReadWrite, FileShare.None)) { }
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
     }
 }
