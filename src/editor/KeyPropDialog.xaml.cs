@@ -78,8 +78,9 @@ namespace zalrerix.editor {
 
         private void Window_Closing(object sender, CancelEventArgs e) {
             // Closing is always cancelled so the dialog instance and its onApply subscribers are
-            // kept for reuse.
+            // kept for reuse; it is hidden instead, and Select shows it again.
             e.Cancel = true;
+            this.Hide();
             return;
         }
 
@@ -150,6 +151,7 @@ namespace zalrerix.editor {
                     }
                 }
                 this.applyButton.IsEnabled = true;
+                this.Show();
             }
             else {
                 // With no key selected, OK is disabled so applyButton_Click never sees a null

@@ -85,7 +85,8 @@ namespace zalrerix.editor {
             if (k==null) 
                 k = this.right_hw_keys.Find(x=>x.Pos==loc);
                 
-            b.Background = this._default_background;
+            // Modifier keys get their grey back, as layout_keys drew them.
+            b.Background = (k!=null && k.Mod)? Brushes.Gray: this._default_background;
             b.Content    = (k==null)? "": k.Code;
             return;
         }
@@ -193,6 +194,13 @@ namespace zalrerix.editor {
             HwKeyPos.CreateHwKeyboard(out this.left_hw_keys, out  this.right_hw_keys);
             this.layout_keys(0, this.left_hw_keys);
             this.layout_keys(1, this.right_hw_keys);
+            return;
+        }
+
+        private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e) {
+            // Hidden rather than closed, so the 表示 menu can show it again.
+            e.Cancel = true;
+            this.Hide();
             return;
         }
 
