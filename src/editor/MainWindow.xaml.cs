@@ -54,13 +54,13 @@ namespace zalrerix.editor
             // empty.
             if (_document != null) {
                 m_dispdata.Clear();
+                key_prop_dialog.onApply -= _document.on_update_key;
             }
 
             // key_prop_dialog is created in OnLoaded, so attach must not run before the window has
             // loaded.
             _document = value;
-            // The handler is added on every attach and never removed, so after a second attach the
-            // dialog's apply also reaches each earlier document.
+            // The previous document's handler was removed above, so apply reaches only this one.
             key_prop_dialog.onApply += _document.on_update_key;
             foreach (var kv in _document.KeyMap) {
                 update_key_line(_document.Layout, kv.Value);
@@ -250,11 +250,12 @@ namespace zalrerix.editor
 
         private void DoEditDeleteCommand(object sender, ExecutedRoutedEventArgs e)
         {
-            // Delete is bound both here and on the grid; only the grid as sender removes a line.
-            // With nothing selected, line is null when passed to RemoveKey.
+            // Delete is bound both here and on the grid; only the grid as sender removes a line,
+            // and only when one is selected.
             if (sender is DataGrid) {
                 var line = (sender as DataGrid).SelectedItem as KeyDisplay;
-                _document.RemoveKey(line);
+                if (line != null)
+                    _document.RemoveKey(line);
             }
         }
         private void listview_ColumnHeaderClicked(object sender, RoutedEventArgs e)
