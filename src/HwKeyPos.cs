@@ -40,7 +40,7 @@ namespace zalrerix
             int key_size = 10;
 
             //Fキー
-            left_blist.Add(new HwKeyPos { Code = "Esc", Vk = 27, Pos = "F00", X = 0, Y = 0, Height = key_size});
+            left_blist.Add(new HwKeyPos { Code = "Esc", Vk = (ushort)System.Windows.Forms.Keys.Escape, Pos = "F00", X = 0, Y = 0, Height = key_size});
             
             // Each F-key row step is 32 units, with an extra 8 before F5 (128 to 168) to leave the
             // usual group gap.
@@ -175,17 +175,17 @@ namespace zalrerix
             // Right Alt shares the Menu Vk and scancode 0x38 with left Alt; only Pos tells them
             // apart.
             right_blist.Add(new HwKeyPos { Code = "Alt", Mod = true, Vk = (ushort)System.Windows.Forms.Keys.Menu, Pos = "A10", X = 375, Y = adjust_y});
-            right_blist.Add(new HwKeyPos { Code = "Apps", Vk = 0x5D, Pos = "A11", X = 406, Y = adjust_y});
+            right_blist.Add(new HwKeyPos { Code = "Apps", Vk = (ushort)System.Windows.Forms.Keys.Apps, Pos = "A11", X = 406, Y = adjust_y});
             right_blist.Add(new HwKeyPos { Code = "Ctrl", Mod = true, Vk = (ushort)System.Windows.Forms.Keys.ControlKey, Pos = "A12", X = 437, Y = adjust_y, Width = key_size*4});
 
             //事前用キー
             adjust_x = key_size + 6;
             adjust_y = 92;
 
-            left_blist.Add(new HwKeyPos { Code = "無変換", Vk = 0x1D, Pos = "A03", X = adjust_x + 160, Y = adjust_y, Width = key_size*4});
+            left_blist.Add(new HwKeyPos { Code = "無変換", Vk = (ushort)System.Windows.Forms.Keys.IMENonconvert, Pos = "A03", X = adjust_x + 160, Y = adjust_y, Width = key_size*4});
             // The Vk values 0x1D and 0x1C match the 無変換 and 変換 entries of CLayout's control name
             // table.
-            right_blist.Add(new HwKeyPos { Code = "変換", Vk = 0x1C, Pos = "A08", X = 216, Y = adjust_y, Width = key_size*4});
+            right_blist.Add(new HwKeyPos { Code = "変換", Vk = (ushort)System.Windows.Forms.Keys.IMEConvert, Pos = "A08", X = 216, Y = adjust_y, Width = key_size*4});
         }
     }
 }
