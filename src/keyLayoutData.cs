@@ -68,9 +68,7 @@ namespace zalrerix
                     kbState[(int)System.Windows.Forms.Keys.ShiftKey] = kbState[(int)System.Windows.Forms.Keys.LShiftKey] = kbState[(int)System.Windows.Forms.Keys.RShiftKey] = 0x80;
                 }
                 // Scancode 0 is passed, so translation relies on vk_code alone.
-                uint sc = 0;
-                
-                WinAPI.ToUnicode(vk_code, sc, kbState, buffer, buffer.Capacity, 0);
+                WinAPI.ToUnicode(vk_code, 0, kbState, buffer, buffer.Capacity, 0);
                 return buffer.ToString();
             }
         }

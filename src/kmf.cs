@@ -301,7 +301,7 @@ namespace zalrerix
             this.LayoutName = layout;
             // The final flag comes from the settings attribute and overrides the value inferred
             // from the keyMap blocks above.
-            this.UseSeparateShift = (use_separateshift == "true") ? true : false;
+            this.UseSeparateShift = use_separateshift == "true";
             this.key_map = map_table;
             return true;
         }

@@ -56,8 +56,7 @@ namespace zalrerix.editor {
             // Reverse lookup: the combo holds display names only, so the virtual key is found by
             // matching the name.
             foreach (var pair in CLayout.get_control_names()) {
-                var s = pair.Value;
-                if (name == s)
+                if (name == pair.Value)
                     return pair.Key;
             }
 

@@ -156,8 +156,6 @@ namespace zalrerix.editor {
         private Brush _default_background;
 
         void layout_keys(int side, List<HwKeyPos> blist) {
-            var gbrush = Brushes.Gray;
-
             foreach (var hwpos in blist) {
                 var btn = new Button() {
                     Content = hwpos.Code,
@@ -168,7 +166,7 @@ namespace zalrerix.editor {
                 this._default_background = btn.Background;
                 // Modifier keys are grey and get no click handler, so they cannot be selected.
                 if (hwpos.Mod)
-                    btn.Background = gbrush;
+                    btn.Background = Brushes.Gray;
                 else
                     btn.Click += this.button_Click;
                 // Sizes are in layout units: width 10 becomes 10 * 1.8 - 6 = 12 pixels; the

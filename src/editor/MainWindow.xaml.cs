@@ -125,8 +125,7 @@ namespace zalrerix.editor
 
             switch (value.Msg) {
             case EModelUpdateMessage.UPDATE_KEY: {
-                    KeyDefinition key = value.Key;
-                    update_key_line(_document.Layout, key);
+                    update_key_line(_document.Layout, value.Key);
                 }
                 break;
             case EModelUpdateMessage.REMOVE_KEY: {
@@ -235,7 +234,7 @@ namespace zalrerix.editor
             var result = dialog.ShowDialog();
             // ShowDialog returns a nullable bool; only an explicit true applies the edited
             // properties.
-            if (result != null && result == true)
+            if (result == true)
             {
                 _document.update_property((FilePropertyDialogViewModel)dialog.DataContext);
             }

@@ -264,7 +264,7 @@ namespace zalrerix.editor
 
         public void update_property(FilePropertyDialogViewModel dialog)
         {
-            bool use_separate = dialog.UseSeparateShift == 0 ? false : true;
+            bool use_separate = dialog.UseSeparateShift != 0;
             // Any dialog value other than 0 is taken as US101.
             string layout_name = (dialog.Layout == 0) ? "JP106" : "US101";
 
